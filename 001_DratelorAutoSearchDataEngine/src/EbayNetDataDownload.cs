@@ -17,7 +17,7 @@ namespace Dratelor.AutoSearch.DataEngine
     /// </summary>
     public class EbayNetDataDownload
     {
-        private readonly string url = "https://www.ebay.com/sch/i.html?_nkw={0}&_sacat=6000";
+        private readonly string url = System.Configuration.ConfigurationManager.AppSettings["EbaySearchUrl"] ?? "https://www.ebay.com/sch/i.html?_nkw={0}&_sacat=6000";
         private readonly EbayHeader header = new EbayHeader();
         private int timeout = 5;
         private int getcount = 5;

@@ -29,6 +29,7 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
             if (!File.Exists(dbPath))
             {
                 SQLiteConnection.CreateFile(dbPath);
+                ApplySchema(dbPath);
             }
         }
 
@@ -37,7 +38,20 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
         /// 创建连接
         /// </summary>
         /// <returns></returns>
-        private static string CreateConnectionString()
+        /// <summary>
+        /// Creates the tables of a new database file from the embedded schema.sql.
+        /// </summary>
+        private static void ApplySchema(string dbPath)
+        {
+            using (var reader = new StreamReader(typeof(SqliteDapper).Assembly.GetManifestResourceStream("schema.sql")))
+            using (var conn = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = dbPath }.ToString()))
+            {
+                conn.Open();
+                conn.Execute(reader.ReadToEnd());
+            }
+        }
+
+        internal static string CreateConnectionString()
         {
             // Always points at Data/main.db, so a file made by CreateDBFile under another name is
             // not the one opened here.
