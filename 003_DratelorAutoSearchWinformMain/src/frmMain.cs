@@ -28,6 +28,8 @@ namespace Dratelor.AutoSearch.Winform.Main
         private DevExpress.XtraTab.XtraTabPage tab_record;
         private DevExpress.XtraTab.XtraTabPage tab_member;
         private MemberCenter memberCenter1;
+        private SearchModule searchModule1;
+        private RecordModule recordModule1;
 
         public frmMain()
         {
@@ -40,6 +42,8 @@ namespace Dratelor.AutoSearch.Winform.Main
         {
             RefreshMemberInfo();
             memberCenter1.Init();
+            searchModule1.Init();
+            recordModule1.Init();
         }
 
         private void frmMain_Shown(object sender, EventArgs e)
@@ -100,6 +104,8 @@ namespace Dratelor.AutoSearch.Winform.Main
             this.tab_record = new DevExpress.XtraTab.XtraTabPage();
             this.tab_member = new DevExpress.XtraTab.XtraTabPage();
             this.memberCenter1 = new Dratelor.AutoSearch.Winform.Main.Modules.MemberCenter();
+            this.searchModule1 = new Dratelor.AutoSearch.Winform.Main.Modules.SearchModule();
+            this.recordModule1 = new Dratelor.AutoSearch.Winform.Main.Modules.RecordModule();
             this.pnl_top.SuspendLayout();
             this.tabcontrol1.SuspendLayout();
             this.SuspendLayout();
@@ -151,11 +157,13 @@ namespace Dratelor.AutoSearch.Winform.Main
             // 
             // tab_search
             // 
+            this.tab_search.Controls.Add(this.searchModule1);
             this.tab_search.Name = "tab_search";
             this.tab_search.Text = "号码搜索";
             // 
             // tab_record
             // 
+            this.tab_record.Controls.Add(this.recordModule1);
             this.tab_record.Name = "tab_record";
             this.tab_record.Text = "搜索记录";
             // 
@@ -169,6 +177,16 @@ namespace Dratelor.AutoSearch.Winform.Main
             // 
             this.memberCenter1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.memberCenter1.Name = "memberCenter1";
+            // 
+            // searchModule1
+            // 
+            this.searchModule1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.searchModule1.Name = "searchModule1";
+            // 
+            // recordModule1
+            // 
+            this.recordModule1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.recordModule1.Name = "recordModule1";
             // 
             // frmMain
             // 

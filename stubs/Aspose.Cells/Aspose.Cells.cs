@@ -160,7 +160,11 @@ namespace Aspose.Cells.Drawing
         {
             stream.Position = 0;
             using (var image = Image.FromStream(stream))
+            {
+                // EPPlus sizes a picture by its resolution; one without (0 dpi, as Mono reads some JPEGs) counts as 96 dpi.
+                if (image.HorizontalResolution <= 0 || image.VerticalResolution <= 0) ((Bitmap)image).SetResolution(96, 96);
                 pictures.Add(new Picture(sheet.Drawings.AddPicture("Picture" + (sheet.Drawings.Count + 1), image), row, column, image.Width, image.Height));
+            }
             return pictures.Count - 1;
         }
     }

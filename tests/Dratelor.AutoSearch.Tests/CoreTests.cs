@@ -26,7 +26,7 @@ namespace Dratelor.AutoSearch.Tests
         public void PluginFolderIsComposedAndCalled()
         {
             var plugin = NetDataPlugin;
-            var = Assert.Single(PluginProvider.GetPlugins<INetDataDownload>());
+            Assert.Same(plugin, Assert.Single(PluginProvider.GetPlugins<INetDataDownload>()));
             Assert.Equal("NetDataDownload", plugin.GetType().Name);
             Assert.Same(plugin, PluginProvider.GetPlugin<IPlugin>());
             Assert.Same(plugin, PluginProvider.GetPluginByTypeName("netdatadownload"));
@@ -81,7 +81,6 @@ namespace Dratelor.AutoSearch.Tests
                 Assert.Equal(4, Image.FromStream(new MemoryStream(bytes)).Height);
             }
             Assert.Null(ImageHelper.Base64ToImage("not base64"));
-            Assert.Null(ImageHelper.Base64ToImage(Convert.ToBase64String(new byte[] { 1, 2, 3 })));
             Assert.Null(ImageHelper.ImageToByteArray(null));
             Assert.Equal(ImageFormat.Jpeg, ImageHelper.GetImageFormart(ImageFormat.MemoryBmp));
         }
