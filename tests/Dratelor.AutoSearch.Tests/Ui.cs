@@ -20,9 +20,19 @@ namespace Dratelor.AutoSearch.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
+        /// <summary>
+        /// Clicks a button, also one on a page that is not showing.
+        /// </summary>
         public static void Click(object owner, string button)
         {
-            Field<Button>(owner, button).PerformClick();
+            try
+            {
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field<Button>(owner, button), new object[] { EventArgs.Empty });
+            }
+            catch (TargetInvocationException ex)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+            }
         }
 
         /// <summary>
