@@ -196,7 +196,6 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
             this.txt_numbers.Name = "txt_numbers";
             this.txt_numbers.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.txt_numbers.Size = new System.Drawing.Size(220, 110);
-            this.txt_numbers.TabIndex = 0;
             // 
             // labelControl2
             // 
@@ -209,14 +208,12 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
             this.txt_remark.Location = new System.Drawing.Point(295, 32);
             this.txt_remark.Name = "txt_remark";
             this.txt_remark.Size = new System.Drawing.Size(200, 22);
-            this.txt_remark.TabIndex = 1;
             // 
             // btn_search
             // 
             this.btn_search.Location = new System.Drawing.Point(295, 70);
             this.btn_search.Name = "btn_search";
             this.btn_search.Size = new System.Drawing.Size(90, 28);
-            this.btn_search.TabIndex = 2;
             this.btn_search.Text = "搜索";
             this.btn_search.Click += new System.EventHandler(this.btn_search_Click);
             // 
