@@ -42,6 +42,49 @@ namespace Dratelor.AutoSearch.Tests
             Assert.Null(PluginProvider.InvokeByReflect("NetDataDownload", "NoSuchMethod"));
         }
 
+        public class AuthorizedPlugin : IPlugin, IPluginAuthorizable, IPluginInitializable
+        {
+            public string PluginKey => "authorized";
+            public string[] AuthorizeCodes => new[] { "abc" };
+            public bool Initialized;
+            public void Initialize() => Initialized = true;
+        }
+
+        public class OpenPlugin : IPlugin, IPluginAuthorizable
+        {
+            public string PluginKey => "open";
+            public string[] AuthorizeCodes => new[] { "all" };
+        }
+
+        public class RefusedPlugin : IPlugin, IPluginAuthorizable
+        {
+            public string PluginKey => "refused";
+            public string[] AuthorizeCodes => new[] { "xyz" };
+        }
+
+        [Fact]
+        public void PrefixedAssembliesAreRegisteredByFilterAndAuthorizationCode()
+        {
+            var seen = new List<string>();
+            var files = new List<string>();
+            var provider = (PluginProvider)Activator.CreateInstance(typeof(PluginProvider), true);
+            provider.SetDLLPrefix("Dratelor.AutoSearch.Tests").SetAuthCode("abc").SetPluginFolder("no-plugins")
+                .SetFilter(name => { files.Add(name); return true; }).SetProgress(seen.Add).Register();
+            try
+            {
+                Assert.True(((AuthorizedPlugin)PluginProvider.GetPluginByTypeName("AuthorizedPlugin")).Initialized);
+                Assert.NotNull(PluginProvider.GetPluginByTypeName("OpenPlugin"));
+                Assert.Null(PluginProvider.GetPluginByTypeName("RefusedPlugin"));
+                Assert.Contains(typeof(RefusedPlugin).FullName, seen);
+                Assert.Equal(new[] { "Dratelor.AutoSearch.Tests.dll" }, files);
+            }
+            finally
+            {
+                var list = (List<IPlugin>)typeof(PluginProvider).GetField("apiplugins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                list.RemoveAll(p => p.GetType().DeclaringType == typeof(CoreTests));
+            }
+        }
+
         [Fact]
         public void SearchPageFromTheCacheIsParsed()
         {
