@@ -24,6 +24,8 @@ namespace BackendServer
     public partial class Server
     {
         readonly HttpListener listener = new HttpListener();
+        readonly ManualResetEvent stopping = new ManualResetEvent(false);
+        Thread accepting;
         readonly string dataDir, stateDir, baseUrl;
         readonly JObject settings;
         readonly List<(string Id, string Number, string Title, string Price)> market;
@@ -45,18 +47,33 @@ namespace BackendServer
             var s = new Server(port, dataDir, stateDir) { TestCalls = testCalls };
             s.listener.Prefixes.Add(s.baseUrl);
             s.listener.Start();
-            new Thread(() =>
+            s.accepting = new Thread(() =>
             {
-                while (s.listener.IsListening)
+                // Mono's HttpListener.Close neither ends IsListening nor always wakes a waiting GetContext,
+                // so the loop waits on the next request or on Stop, whichever comes first.
+                while (true)
                 {
-                    try { var c = s.listener.GetContext(); ThreadPool.QueueUserWorkItem(_ => s.Handle(c)); }
+                    try
+                    {
+                        var r = s.listener.BeginGetContext(null, null);
+                        if (WaitHandle.WaitAny(new[] { r.AsyncWaitHandle, s.stopping }) == 1) return;
+                        var c = s.listener.EndGetContext(r);
+                        ThreadPool.QueueUserWorkItem(_ => s.Handle(c));
+                    }
                     catch (Exception) { }
                 }
-            }) { IsBackground = true }.Start();
+            }) { IsBackground = true };
+            s.accepting.Start();
             return s;
         }
 
-        public void Stop() => listener.Close();
+        // Ends the accepting thread before closing, so that no thread of the server runs on after it.
+        public void Stop()
+        {
+            stopping.Set();
+            accepting.Join();
+            listener.Close();
+        }
 
         Server(int port, string dataDir, string stateDir)
         {

@@ -117,6 +117,40 @@ namespace Dratelor.AutoSearch.Tests
             SignIn(mobile, "newpass2");
         }
 
+        /// <summary>
+        /// On the sign-in window: forgot password, back to sign-in filled, then the register link shows the register page alone.
+        /// </summary>
+        [Fact]
+        public void RegisterLinkAfterAPasswordResetShowsTheRegisterPage()
+        {
+            var mobile = Register(NewMobile(), "secret1");
+            Global.ConfigIni.WriteValue("start", "init", "1");
+            using (var login = new frmLogin())
+            {
+                login.Show();
+                Assert.True(WaitFor(() =>
+                {
+                    Application.DoEvents();
+                    return Ui.Field<LoginModule>(login, "loginModule")?.Visible == true;
+                }));
+                var loginModule = Ui.Field<LoginModule>(login, "loginModule");
+                loginModule.SetMobile(mobile);
+                Ui.Click(loginModule, "lbl_forget");
+                var forget = Ui.Field<ForgetPasswordModule>(login, "forgetPasswordModule");
+                Global.EnableVerifyCode = true;
+                Ui.Answer(() => Ui.Click(forget, "btn_code"), form => Ui.TypePictureCode((frmVerificationCode)form));
+                Ui.Field<Control>(forget, "txt_smscode").Text = Ui.LastSmsCode(server, mobile);
+                Ui.Field<Control>(forget, "txt_password").Text = "newpass2";
+                Assert.Equal(new[] { "密码已修改，请登录！" }, Ui.Answer(() => Ui.Click(forget, "btn_ok")));
+                Assert.Equal(new Control[] { loginModule }, login.Controls.Cast<Control>().Where(c => c.Visible));
+                Assert.Equal("newpass2", Ui.Field<Control>(loginModule, "txt_password").Text);
+
+                Ui.Click(loginModule, "lbl_register");
+
+                Assert.Equal(new Control[] { Ui.Field<QuickRegisterModule>(login, "registerModule") }, login.Controls.Cast<Control>().Where(c => c.Visible));
+            }
+        }
+
         [Fact]
         public void GuideRecordsTheFirstRun()
         {
@@ -141,7 +175,7 @@ namespace Dratelor.AutoSearch.Tests
         [Fact]
         public void ProgramUpdatesItselfAndItsPlugins()
         {
-            var app = StartProgram(out var data, "updated content v2", "updated content v2");
+            var app = StartProgram(out var data, out var program, "updated content v2", "updated content v2");
             try
             {
                 // The plug-in check runs after the update, on the program's second start.
@@ -154,14 +188,14 @@ namespace Dratelor.AutoSearch.Tests
             }
             finally
             {
-                Stop(app);
+                Stop(app, program);
             }
         }
 
         [Fact]
         public void FileFailingItsCrcStopsTheUpdate()
         {
-            var app = StartProgram(out var data, "listed content", "served content");
+            var app = StartProgram(out var data, out var program, "listed content", "served content");
             try
             {
                 var log = Path.Combine(app, "log", "error.log");
@@ -171,11 +205,11 @@ namespace Dratelor.AutoSearch.Tests
             }
             finally
             {
-                Stop(app);
+                Stop(app, program);
             }
         }
 
-        private string StartProgram(out string data, string listed, string served)
+        private string StartProgram(out string data, out Process program, string listed, string served)
         {
             var output = Path.GetFullPath(Path.Combine(Global.BaseDirectory, "..", "..", "..", "..", "..", "003_DratelorAutoSearchWinformMain", "bin", new DirectoryInfo(Global.BaseDirectory).Parent.Name, "net48"));
             var app = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
@@ -200,8 +234,17 @@ namespace Dratelor.AutoSearch.Tests
 
             var start = new ProcessStartInfo("mono", "Dratelor.AutoSearch.Winform.Main.exe") { WorkingDirectory = app, UseShellExecute = false };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            Process.Start(start);
+            program = Process.Start(start);
             return app;
+        }
+
+        private static int Run(string command, string arguments)
+        {
+            using (var process = Process.Start(new ProcessStartInfo(command, arguments) { UseShellExecute = false }))
+            {
+                process.WaitForExit();
+                return process.ExitCode;
+            }
         }
 
         private static bool WaitFor(Func<bool> condition)
@@ -213,9 +256,22 @@ namespace Dratelor.AutoSearch.Tests
             return condition();
         }
 
-        private void Stop(string app)
+        /// <summary>
+        /// Ends the program as started (it may still show frmDownloadInstall) and what updater.exe started from
+        /// the folder, and waits for them to exit.
+        /// </summary>
+        private void Stop(string app, Process program)
         {
-            Process.Start("pkill", "-f " + app).WaitForExit();
+            using (program)
+            {
+                if (!program.HasExited)
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+            }
+            Run("pkill", "-f " + app);
+            Assert.True(WaitFor(() => Run("pgrep", "-f " + app) == 1));
             Directory.Delete(app, true);
             var data = Path.Combine(server.Data, "files");
             Directory.Delete(Path.Combine(data, "Common", "files"), true);
