@@ -228,6 +228,7 @@ namespace Dratelor.AutoSearch.Winform.Main
                     forgetPasswordModule.SetMobile(mb);
                     forgetPasswordModule.BindSuccess((mobile, password) =>
                     {
+                        forgetPasswordModule.Visible = false;
                         ShowLogin();
                         loginModule.SetMobile(mobile);
                         loginModule.SetPassword(password);

@@ -83,6 +83,17 @@ namespace Dratelor.AutoSearch.Winform.Main
             ad.Show(this);
         }
 
+        /// <summary>
+        /// 切换到会员中心时刷新会员信息
+        /// </summary>
+        private void tabcontrol1_SelectedPageChanged(object sender, DevExpress.XtraTab.TabPageChangedEventArgs e)
+        {
+            if (e.Page == tab_member)
+            {
+                memberCenter1.RefreshData();
+            }
+        }
+
         private void btn_help_Click(object sender, EventArgs e)
         {
             Global.ProcessStart(CommonApis.GetHelpUrl(), null);
@@ -150,6 +161,7 @@ namespace Dratelor.AutoSearch.Winform.Main
             // 
             this.tabcontrol1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabcontrol1.Name = "tabcontrol1";
+            this.tabcontrol1.SelectedPageChanged += new DevExpress.XtraTab.TabPageChangedEventHandler(this.tabcontrol1_SelectedPageChanged);
             this.tabcontrol1.TabPages.AddRange(new DevExpress.XtraTab.XtraTabPage[] {
             this.tab_search,
             this.tab_record,

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraTab;
 using Dratelor.AutoSearch.DataEngine;
 using Dratelor.AutoSearch.Winform.Core;
 using Dratelor.AutoSearch.Winform.Core.Common;
@@ -111,6 +112,10 @@ namespace Dratelor.AutoSearch.Tests
             Assert.Equal("第一批", record.Remark);
             Assert.Equal(rows.Select(r => r.Id), NumberCheckResultDAL.GetListByRecordId(record.Id).Select(r => r.Id));
             Assert.Contains("今日查询：3/5", Ui.Field<LabelControl>(main, "lbl_member").Text);
+            // The member centre's query bar is read again when its tab is opened.
+            var view = Ui.Field<MemberInfoView>(Ui.Field<MemberCenter>(main, "memberCenter1"), "memberInfoView1");
+            Ui.Field<XtraTabControl>(main, "tabcontrol1").SelectedTabPage = Ui.Field<XtraTabPage>(main, "tab_member");
+            Assert.Equal(3, Ui.Field<ProgressBarControl>(view, "pbc_querycount").Position);
 
             Ui.Click(search, "btn_pic");
             var pics = Application.OpenForms.Cast<Form>().Single(x => x.Text == "图片搜索：04152 yzza1").Controls[0].Controls.Cast<PictureEdit>();

@@ -21,13 +21,13 @@ namespace Dratelor.AutoSearch.Tests
         }
 
         /// <summary>
-        /// Clicks a button, also one on a page that is not showing.
+        /// Clicks a button or link, also one on a page that is not showing.
         /// </summary>
         public static void Click(object owner, string button)
         {
             try
             {
-                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field<Button>(owner, button), new object[] { EventArgs.Empty });
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field<Control>(owner, button), new object[] { EventArgs.Empty });
             }
             catch (TargetInvocationException ex)
             {

@@ -33,11 +33,6 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
             }
         }
 
-
-        /// <summary>
-        /// 创建连接
-        /// </summary>
-        /// <returns></returns>
         /// <summary>
         /// Creates the tables of a new database file from the embedded schema.sql.
         /// </summary>
@@ -51,6 +46,11 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
             }
         }
 
+
+        /// <summary>
+        /// 创建连接
+        /// </summary>
+        /// <returns></returns>
         internal static string CreateConnectionString()
         {
             // Always points at Data/main.db, so a file made by CreateDBFile under another name is
