@@ -50,8 +50,10 @@ namespace Dratelor.AutoSearch.Winform.Main
                     {
                         changePasswordModule.BindVerificationCode(() =>
                         {
-                            frmVerificationCode frm = new frmVerificationCode(Global.CurrentMember.Mobile, false);
-                            return frm.ShowDialog();
+                            using (frmVerificationCode frm = new frmVerificationCode(Global.CurrentMember.Mobile, false))
+                            {
+                                return frm.ShowDialog();
+                            }
                         });
                     }
                     changePasswordModule.Init();

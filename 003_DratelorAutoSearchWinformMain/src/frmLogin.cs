@@ -160,8 +160,10 @@ namespace Dratelor.AutoSearch.Winform.Main
                     registerModule.BindVerificationCode((mobile) =>
                     {
                         // true marks a sign-up check; recovery and password change pass false.
-                        frmVerificationCode frm = new frmVerificationCode(mobile, true);
-                        return frm.ShowDialog();
+                        using (frmVerificationCode frm = new frmVerificationCode(mobile, true))
+                        {
+                            return frm.ShowDialog();
+                        }
                     });
                     registerModule.BindLogin(ShowLogin);
                     registerModule.Location = new Point(0, 0);
@@ -243,8 +245,10 @@ namespace Dratelor.AutoSearch.Winform.Main
                     });
                     forgetPasswordModule.BindVerificationCode((mobile) =>
                     {
-                        frmVerificationCode frm = new frmVerificationCode(mobile, false);
-                        return frm.ShowDialog();
+                        using (frmVerificationCode frm = new frmVerificationCode(mobile, false))
+                        {
+                            return frm.ShowDialog();
+                        }
                     });
                     forgetPasswordModule.Location = new Point(0, 0);
                     this.Controls.Add(forgetPasswordModule);

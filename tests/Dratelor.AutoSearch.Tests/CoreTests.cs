@@ -62,6 +62,20 @@ namespace Dratelor.AutoSearch.Tests
             public string[] AuthorizeCodes => new[] { "xyz" };
         }
 
+        // Neither can be created; both are passed over without stopping the registration.
+        public abstract class AbstractPlugin : IPlugin
+        {
+            public string PluginKey => "abstract";
+        }
+
+        public class NoDefaultConstructorPlugin : IPlugin
+        {
+            public NoDefaultConstructorPlugin(string key) => PluginKey = key;
+            public string PluginKey { get; }
+        }
+
+        private static List<IPlugin> Registered => (List<IPlugin>)typeof(PluginProvider).GetField("apiplugins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+
         [Fact]
         public void PrefixedAssembliesAreRegisteredByFilterAndAuthorizationCode()
         {
@@ -80,8 +94,23 @@ namespace Dratelor.AutoSearch.Tests
             }
             finally
             {
-                var list = (List<IPlugin>)typeof(PluginProvider).GetField("apiplugins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-                list.RemoveAll(p => p.GetType().DeclaringType == typeof(CoreTests));
+                Registered.RemoveAll(p => p.GetType().DeclaringType == typeof(CoreTests));
+            }
+        }
+
+        [Fact]
+        public void PrefixedPluginInThePluginsFolderIsRegisteredOnce()
+        {
+            var before = Registered.ToList();
+            var provider = (PluginProvider)Activator.CreateInstance(typeof(PluginProvider), true);
+            provider.SetDLLPrefix("Dratelor.AutoSearch.DataEngine").Register();
+            try
+            {
+                Assert.Single(Registered.Except(before));
+            }
+            finally
+            {
+                Registered.RemoveAll(p => !before.Contains(p));
             }
         }
 
@@ -122,6 +151,8 @@ namespace Dratelor.AutoSearch.Tests
                 Assert.Equal(ImageFormat.Png, ImageHelper.GetImageFormart(image.RawFormat));
                 var bytes = ImageHelper.ImageToByteArray(image);
                 Assert.Equal(4, Image.FromStream(new MemoryStream(bytes)).Height);
+                // The array ends with the PNG's closing chunk, with no unused buffer behind it.
+                Assert.Equal(new byte[] { 0xAE, 0x42, 0x60, 0x82 }, bytes.Skip(bytes.Length - 4));
             }
             Assert.Null(ImageHelper.Base64ToImage("not base64"));
             Assert.Null(ImageHelper.ImageToByteArray(null));

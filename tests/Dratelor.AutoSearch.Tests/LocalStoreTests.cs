@@ -45,6 +45,7 @@ namespace Dratelor.AutoSearch.Tests
             NumberRecordDAL.Save(new NumberRecord { Time = DateTime.Now, Remark = "empty" }, new List<NumberCheckResult>());
 
             Assert.Equal(new[] { "filters", "brake pads" }, NumberRecordDAL.Search(new NumberRecordSearch()).Select(t => t.Remark));
+            Assert.Equal(2, NumberRecordDAL.Search(null).Count);
             Assert.Equal(first, NumberRecordDAL.Search(new NumberRecordSearch { Remark = "brake" }).Single().Id);
             Assert.Equal("filters", NumberRecordDAL.Search(new NumberRecordSearch { Begin = DateTime.Today }).Single().Remark);
             Assert.Equal("brake pads", NumberRecordDAL.Search(new NumberRecordSearch { End = DateTime.Today.AddDays(-1) }).Single().Remark);
@@ -67,6 +68,7 @@ namespace Dratelor.AutoSearch.Tests
             Assert.Equal("90915-YZZE1", NumberCheckResultDAL.GetListBySearch(new NumberCheckResultSearch { Number = "90915YZZE1R" }).Single().OriginNumber);
             Assert.Equal(2, NumberCheckResultDAL.GetListBySearch(new NumberCheckResultSearch { Number = "%3345%" }).Count);
             Assert.Empty(NumberCheckResultDAL.GetListBySearch(new NumberCheckResultSearch { Number = "NOSUCH" }));
+            Assert.Equal(3, NumberCheckResultDAL.GetListBySearch(null).Count);
 
             var recent = NumberCheckResultDAL.GetListBySearch(new NumberCheckResultSearch { Remark2 = "new", Begin = DateTime.Today, End = DateTime.Today });
             Assert.Equal(2, recent.Count);

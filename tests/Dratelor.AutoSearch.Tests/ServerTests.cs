@@ -75,6 +75,7 @@ namespace Dratelor.AutoSearch.Tests
         public void HttpHelper_ReadsEnvelopeAndRaisesErrors()
         {
             Assert.Equal(f.Host + "page/help", HttpHelper.Get<string>("Common/GetHelpUrl"));
+            Assert.True(HttpHelper.Get<bool>("services/app/Setting/GetVerifyCodeSettingAsync"));
             var e = Assert.Throws<HttpErrorException>(() => MemberApis.Login(new LoginInput { Mobile = NewMobile(), Password = "x" }));
             Assert.Equal("手机号或密码错误", e.Message);
             // Without a token the server answers 401, and an unknown path 404: both non-200.

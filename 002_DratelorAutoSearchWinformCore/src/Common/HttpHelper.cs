@@ -61,11 +61,11 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
             // does not parse falls through and is read as data.
             ThrowError(restResult);
             var oType = typeof(TResult);
-            // Non-generic System types such as string are cast straight from the result text, so
-            // for any such type but string the cast throws InvalidCastException.
+            // Non-generic System types such as string, bool or int are converted from the result
+            // text.
             if (!oType.IsGenericType && oType.ToString().StartsWith("System."))
             {
-                result = (TResult)(object)restResult.result;
+                result = (TResult)Convert.ChangeType(restResult.result, oType);
             }
             else
             {

@@ -21,12 +21,9 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
                     return bitmap;
                 }
                 var imageBytes = Convert.FromBase64String(base64);
-                using (var memoryStream = new MemoryStream(imageBytes))
-                {
-                    // The stream is disposed right after construction, while GDI+ may still read
-                    // from a Bitmap's source stream later.
-                    bitmap = new Bitmap(memoryStream);
-                }
+                // The stream is left open: GDI+ may still read from a Bitmap's source stream later.
+                var memoryStream = new MemoryStream(imageBytes);
+                bitmap = new Bitmap(memoryStream);
             }
             catch (Exception e)
             {
@@ -50,13 +47,13 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
                 {
                     // Copying into a new Bitmap keeps Save from writing through the source image's
                     // own stream.
-                    Bitmap bitmap = new Bitmap(img);
-                    var imageFormat = GetImageFormart(img.RawFormat);
-                    bitmap.Save(ms, imageFormat);
+                    using (Bitmap bitmap = new Bitmap(img))
+                    {
+                        var imageFormat = GetImageFormart(img.RawFormat);
+                        bitmap.Save(ms, imageFormat);
+                    }
                     ms.Flush();
-                    // GetBuffer returns the whole internal buffer, which can be longer than the
-                    // bytes written, so trailing zeros may follow the image data.
-                    arr = ms.GetBuffer();
+                    arr = ms.ToArray();
                 }
 
             }

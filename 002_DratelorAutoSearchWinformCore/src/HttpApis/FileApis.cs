@@ -56,7 +56,8 @@ namespace Dratelor.AutoSearch.Winform.Core.HttpApis
 
             var url = Global.ApiHost + $"/File/DownloadFile?FileType={(int)type}&Path={serverPath}";
 
-            tcs = new TaskCompletionSource<int>();
+            // Each call's handler completes its own source, even when a later call replaces the field.
+            var tcs = this.tcs = new TaskCompletionSource<int>();
 
             try
             {
@@ -73,6 +74,7 @@ namespace Dratelor.AutoSearch.Winform.Core.HttpApis
                     // The task finishes even on error or cancel; the outcome is only visible to
                     // the complete callback through e.Error and e.Cancelled.
                     tcs.SetResult(100);
+                    web.Dispose();
                 };
 
 

@@ -271,12 +271,12 @@ left join NumberRecords t2 on t2.Id = t1.RecordId";
 
                 // Null when no number filter is given; Ids is then unused because the "in @Ids"
                 // clause was not added.
-                int[] ids = NumberIndexDAL.GetResultIds(conn, search.Number);
+                int[] ids = NumberIndexDAL.GetResultIds(conn, search?.Number);
 
                 try
                 {
                     conn.Open();
-                    ret = conn.Query<NumberCheckResultView>(sql, new { Remark2 = search.Remark2, Begin = search.Begin, End = search.End, Supplier = search.Supplier, Ids = ids }).AsList();
+                    ret = conn.Query<NumberCheckResultView>(sql, new { Remark2 = search?.Remark2, Begin = search?.Begin, End = search?.End, Supplier = search?.Supplier, Ids = ids }).AsList();
                 }
                 finally
                 {

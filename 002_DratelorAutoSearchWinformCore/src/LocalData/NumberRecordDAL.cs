@@ -171,7 +171,7 @@ namespace Dratelor.AutoSearch.Winform.Core.LocalData
 
                     sql +=  " order by Id desc ";
 
-                    ret = conn.Query<NumberRecord>(sql, new { Remark = search.Remark, Begin = search.Begin, End = search.End }).AsList();
+                    ret = conn.Query<NumberRecord>(sql, new { Remark = search?.Remark, Begin = search?.Begin, End = search?.End }).AsList();
                 }
                 finally
                 {

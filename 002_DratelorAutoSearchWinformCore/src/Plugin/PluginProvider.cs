@@ -409,6 +409,8 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
             }
             foreach (var plugin in plugins)
             {
+                // Marked as examined, so the prefixed-assembly scan does not register it again.
+                loaded_assembly.Add(plugin.GetType().Assembly.FullName);
                 Register(plugin);
             }
         }
@@ -488,9 +490,9 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
                 var arr = ass.GetTypes().Where(t => all.IsAssignableFrom(t)).ToArray();
                 foreach (var type in arr)
                 {
-                    // Interfaces that extend IPlugin match IsAssignableFrom too, but they cannot
-                    // be instantiated.
-                    if (type.IsInterface)
+                    // Interfaces that extend IPlugin match IsAssignableFrom too; they, abstract
+                    // classes and types without a parameterless constructor cannot be instantiated.
+                    if (type.IsInterface || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
                     {
                         continue;
                     }

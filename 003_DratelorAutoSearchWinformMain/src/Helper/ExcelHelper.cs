@@ -193,6 +193,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Helper
                 // Keeps the aspect ratio, using integer division. A 200x100 image at height 50
                 // gets width 100.
                 width = img.Width * height / img.Height;
+                img.Dispose();
                 int picWidth = width;
                 int picHeight = height;
                 InsertPicture(row, column, width, height, ms, picWidth, picHeight, style);

@@ -125,6 +125,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
 
             if (form.ShowDialog() == DialogResult.OK)
                 RefreshData();
+            form.Dispose();
         }
 
         private void btn_upgrade_Click(object sender, EventArgs e)
@@ -146,6 +147,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
 
             if (form.ShowDialog() == DialogResult.OK)
                 RefreshData();
+            form.Dispose();
         }
 
         private void btn_edit_password_Click(object sender, EventArgs e)
@@ -153,6 +155,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
             frmChangePassword form = new frmChangePassword();
 
             form.ShowDialog();
+            form.Dispose();
         }
 
         private void btn_buy_Click(object sender, EventArgs e)
@@ -168,6 +171,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
 
             if (form.ShowDialog() == DialogResult.OK)
                 RefreshData();
+            form.Dispose();
         }
     }
 }

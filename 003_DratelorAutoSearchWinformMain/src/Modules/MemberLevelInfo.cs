@@ -142,6 +142,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
                     // was never called.
                     buyAct?.Invoke();
                 }
+                frm.Dispose();
                 return;
             }
 
@@ -159,6 +160,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
                 {
                     buyAct?.Invoke();
                 }
+                frm.Dispose();
                 return;
             }
             
@@ -171,6 +173,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
             {
                 buyAct?.Invoke();
             }
+            frmRise.Dispose();
         }
 
         private void tileView1_ContextButtonCustomize(object sender, DevExpress.XtraGrid.Views.Tile.TileViewContextButtonCustomizeEventArgs e)
