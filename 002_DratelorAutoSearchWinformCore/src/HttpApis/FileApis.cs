@@ -20,12 +20,6 @@ namespace Dratelor.AutoSearch.Winform.Core.HttpApis
         private Action<DownloadProgressChangedEventArgs> downProgress;
         private Action<AsyncCompletedEventArgs> downComplete;
 
-        /// <summary>
-        /// One completion source per Download call; overlapping calls on the same instance replace
-        /// it.
-        /// </summary>
-        private TaskCompletionSource<int> tcs;
-
         public FileApis()
         {
         }
@@ -56,8 +50,9 @@ namespace Dratelor.AutoSearch.Winform.Core.HttpApis
 
             var url = Global.ApiHost + $"/File/DownloadFile?FileType={(int)type}&Path={serverPath}";
 
-            // Each call's handler completes its own source, even when a later call replaces the field.
-            var tcs = this.tcs = new TaskCompletionSource<int>();
+            // One completion source per call, so overlapping calls on the same instance each complete
+            // their own.
+            var tcs = new TaskCompletionSource<int>();
 
             try
             {
