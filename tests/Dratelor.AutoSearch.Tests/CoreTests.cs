@@ -148,7 +148,7 @@ namespace Dratelor.AutoSearch.Tests
                 png.Save(ms, ImageFormat.Png);
                 var image = ImageHelper.Base64ToImage(Convert.ToBase64String(ms.ToArray()));
                 Assert.Equal(8, image.Width);
-                Assert.Equal(ImageFormat.Png, ImageHelper.GetImageFormart(image.RawFormat));
+                Assert.Equal(ImageFormat.Png, ImageHelper.GetImageFormat(image.RawFormat));
                 var bytes = ImageHelper.ImageToByteArray(image);
                 Assert.Equal(4, Image.FromStream(new MemoryStream(bytes)).Height);
                 // The array ends with the PNG's closing chunk, with no unused buffer behind it.
@@ -156,7 +156,7 @@ namespace Dratelor.AutoSearch.Tests
             }
             Assert.Null(ImageHelper.Base64ToImage("not base64"));
             Assert.Null(ImageHelper.ImageToByteArray(null));
-            Assert.Equal(ImageFormat.Jpeg, ImageHelper.GetImageFormart(ImageFormat.MemoryBmp));
+            Assert.Equal(ImageFormat.Jpeg, ImageHelper.GetImageFormat(ImageFormat.MemoryBmp));
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
                     // own stream.
                     using (Bitmap bitmap = new Bitmap(img))
                     {
-                        var imageFormat = GetImageFormart(img.RawFormat);
+                        var imageFormat = GetImageFormat(img.RawFormat);
                         bitmap.Save(ms, imageFormat);
                     }
                     ms.Flush();
@@ -74,15 +74,15 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
         /// </summary>
         /// <param name="srcImgFormat"></param>
         /// <returns></returns>
-        public static ImageFormat GetImageFormart(ImageFormat srcImgFormat)
+        public static ImageFormat GetImageFormat(ImageFormat srcImgFormat)
         {
             // Formats not in the list below, including MemoryBmp for in-memory bitmaps, are saved
             // as JPEG.
-            ImageFormat image = ImageFormat.Jpeg;
+            ImageFormat format = ImageFormat.Jpeg;
 
             if (srcImgFormat == null)
             {
-                return image;
+                return format;
             }
 
             if (srcImgFormat.Equals(ImageFormat.Bmp) ||
@@ -98,7 +98,7 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
                 return srcImgFormat;
             }
 
-            return image;
+            return format;
         }
     }
 }

@@ -175,21 +175,21 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
         /// </summary>
         public static T GetPlugin<T>()
         {
-            var rein = default(T);
+            var result = default(T);
             if (apiplugins == null || apiplugins.Count == 0)
             {
-                return rein;
+                return result;
             }
             foreach (var plugin in apiplugins)
             {
                 // The first match in registration order wins.
                 if (plugin is T)
                 {
-                    rein = (T)plugin;
+                    result = (T)plugin;
                     break;
                 }
             }
-            return rein;
+            return result;
         }
 
         /// <summary>
@@ -216,11 +216,11 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
         /// </summary>
         public static TResult Invoke<T, TResult>(Func<T, TResult> func)
         {
-            var rein = default(TResult);
+            var result = default(TResult);
             if (func == null) throw new ArgumentNullException("func");
             if (apiplugins == null || apiplugins.Count == 0)
             {
-                return rein;
+                return result;
             }
             foreach (var plugin in apiplugins)
             {
@@ -228,10 +228,10 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
                 {
                     // Every matching plugin is called. Only the last result is returned, or
                     // default(TResult) when none match.
-                    rein = func((T)plugin);
+                    result = func((T)plugin);
                 }
             }
-            return rein;
+            return result;
         }
 
         /// <summary>
@@ -276,12 +276,12 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
         /// </summary>
         public static object InvokeByReflect(String type_name, String method_name, params object[] args)
         {
-            object rein = null;
+            object result = null;
             if (type_name == null) throw new ArgumentNullException("type_name");
             if (method_name == null) throw new ArgumentNullException("method_name");
             if (apiplugins == null || apiplugins.Count == 0)
             {
-                return rein;
+                return result;
             }
             foreach (var plugin in apiplugins)
             {
@@ -290,15 +290,15 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
                 // lacking a public method of that name.
                 if (plugin.GetType().Name.ToLower().Equals(type_name.ToLower()))
                 {
-                    MethodInfo funtion = plugin.GetType().GetMethod(method_name);
-                    if (funtion == null)
+                    MethodInfo method = plugin.GetType().GetMethod(method_name);
+                    if (method == null)
                     {
-                        return rein;
+                        return result;
                     }
-                    rein = funtion.Invoke(plugin, args);
+                    result = method.Invoke(plugin, args);
                 }
             }
-            return rein;
+            return result;
         }
 
         /// <summary>
@@ -306,21 +306,21 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
         /// </summary>
         public static object GetPluginByTypeName(String type_name)
         {
-            object rein = null;
+            object result = null;
             if (type_name == null) throw new ArgumentNullException("type_name");
             if (apiplugins == null || apiplugins.Count == 0)
             {
-                return rein;
+                return result;
             }
             foreach (var plugin in apiplugins)
             {
                 // When several plugins share a type name, the last one registered is returned.
                 if (plugin.GetType().Name.ToLower().Equals(type_name.ToLower()))
                 {
-                    rein = plugin;
+                    result = plugin;
                 }
             }
-            return rein;
+            return result;
         }
 
         /// <summary>
@@ -371,8 +371,8 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
                 {
                     continue;
                 }
-                var tmp_name = Path.GetFileName(dll_path);
-                if (tmp_name.StartsWith(custom_dll_prefix))
+                var file_name = Path.GetFileName(dll_path);
+                if (file_name.StartsWith(custom_dll_prefix))
                 {
                     Assembly.LoadFile(dll_path);
                 }
@@ -421,12 +421,12 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
             {
                 return;
             }
-            var tmp = plugin.GetType().FullName;
+            var type_name = plugin.GetType().FullName;
             // Progress is reported for every plugin seen, including ones later rejected by
             // authorization.
             if (register_progress != null)
             {
-                register_progress(tmp);
+                register_progress(type_name);
             }
             if (plugin is IPluginAuthorizable)
             {
@@ -482,12 +482,12 @@ namespace Dratelor.AutoSearch.Winform.Core.Plugin
             }
             try
             {
-                Type all = typeof(IPlugin);
-                if (ass.GetTypes().Count(t => all.IsAssignableFrom(t)) == 0)
+                Type plugin_type = typeof(IPlugin);
+                if (ass.GetTypes().Count(t => plugin_type.IsAssignableFrom(t)) == 0)
                 {
                     return;
                 }
-                var arr = ass.GetTypes().Where(t => all.IsAssignableFrom(t)).ToArray();
+                var arr = ass.GetTypes().Where(t => plugin_type.IsAssignableFrom(t)).ToArray();
                 foreach (var type in arr)
                 {
                     // Interfaces that extend IPlugin match IsAssignableFrom too; they, abstract
