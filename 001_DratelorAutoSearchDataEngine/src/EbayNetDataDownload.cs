@@ -96,9 +96,9 @@ namespace Dratelor.AutoSearch.DataEngine
             // A missing count heading or a count of zero yields null rather than an empty list.
             if (countNode == null) return result;
             string countString = regexNumber.Match(countNode.InnerHtml).Value;
-            int conutValue = 0;
-            int.TryParse(countString, out conutValue);
-            if (conutValue == 0) return result;
+            int countValue = 0;
+            int.TryParse(countString, out countValue);
+            if (countValue == 0) return result;
 
             result = new List<SearchNumberResult>();
 
@@ -169,7 +169,7 @@ namespace Dratelor.AutoSearch.DataEngine
             return html;
         }
 
-        private string GetCoookie()
+        private string GetCookie()
         {
             return string.Empty;
         }

@@ -117,7 +117,7 @@ namespace Dratelor.AutoSearch.Winform.Main
                     loginModule.Init();
                     loginModule.SetSuccess(LoginSuccess);
                     loginModule.BindRegister(ShowRegister);
-                    loginModule.BingForgetPassword(ShowForgetPassword);
+                    loginModule.BindForgetPassword(ShowForgetPassword);
                     loginModule.Location = new Point(0, 0);
                     // From here on, Enter presses the login button.
                     this.AcceptButton = loginModule.GetLoginBtn();

@@ -22,7 +22,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Common
         private const string filesIni = "files.ini";
         private const string delIni = "del.ini";
         private const string configIni = "config.ini";
-        private const string updator = "updater.exe";
+        private const string updater = "updater.exe";
         public async static Task<bool> CheckUpgrade()
         {
             Global.loginForm.Status = "检测更新...";
@@ -55,7 +55,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Common
                 await CheckUpdateFiles();
                 BuildConfigIni();
                 Rename();
-                StartUpdator();
+                StartUpdater();
             }
             catch (WebException ex)
             {
@@ -164,7 +164,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Common
         {
             if (File.Exists(Path.Combine(Global.BaseDirectory, upgradeFolder, configIni)))
             {
-                StartUpdator();
+                StartUpdater();
             }
         }
 
@@ -200,9 +200,9 @@ namespace Dratelor.AutoSearch.Winform.Main.Common
                 }
             }
         }
-        private static void StartUpdator()
+        private static void StartUpdater()
         {
-            Global.ProcessStart(Path.Combine(Global.BaseDirectory, updator), null);
+            Global.ProcessStart(Path.Combine(Global.BaseDirectory, updater), null);
             Thread.Sleep(100);
             Environment.Exit(0);
             Application.Exit();

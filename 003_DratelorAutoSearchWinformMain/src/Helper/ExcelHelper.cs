@@ -86,12 +86,12 @@ namespace Dratelor.AutoSearch.Winform.Main.Helper
         {
             // Must run before ActiveSheet is read, because it may switch or add a sheet.
             row = ValidRowsIndex(row);
-            var styledStr = ActiveSheet.Cells[row, column];
-            styledStr.PutValue(data);
+            var cell = ActiveSheet.Cells[row, column];
+            cell.PutValue(data);
 
             if (style != null)
             {
-                styledStr.SetStyle(style);
+                cell.SetStyle(style);
             }
             Cells cells = ActiveSheet.Cells;
             cells.SetColumnWidthPixel(column, width);
@@ -124,14 +124,14 @@ namespace Dratelor.AutoSearch.Winform.Main.Helper
                 excel.WriteString(0, i, column.Caption, column.Width, null, style);
 
             }
-            var propertys = typeof(T).GetProperties();
+            var properties = typeof(T).GetProperties();
             int j = 1;
             foreach (var item in list)
             {
                 for (int i = 0; i < columns.Count; i++)
                 {
                     var column = columns[i];
-                    var property = propertys.FirstOrDefault(a => a.Name == column.FieldName);
+                    var property = properties.FirstOrDefault(a => a.Name == column.FieldName);
                     // Columns with no property of exactly the same name are skipped, and that
                     // column stays empty for the row.
                     if (property == null) continue;

@@ -37,12 +37,12 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules.Member
             var adText = SettingApi.GetAdText();
             // A blank server value falls back to the built-in text and address.
             adText = string.IsNullOrWhiteSpace(adText) ? "一款汽配必备工具，点击了解一下" : adText;
-            var helpUrl = CommonApis.GetAboutUrl();
-            helpUrl = string.IsNullOrWhiteSpace(helpUrl)? "http://soft.example":helpUrl;
+            var aboutUrl = CommonApis.GetAboutUrl();
+            aboutUrl = string.IsNullOrWhiteSpace(aboutUrl)? "http://soft.example":aboutUrl;
             lbl_link.Text = adText;
-            // The lambda captures the resolved address, so later changes to helpUrl do not apply.
+            // The lambda captures the resolved address, so later changes to aboutUrl do not apply.
             lbl_link.Click += (a,b)=> {
-                Global.ProcessStart(helpUrl, null);
+                Global.ProcessStart(aboutUrl, null);
             };
         }
 

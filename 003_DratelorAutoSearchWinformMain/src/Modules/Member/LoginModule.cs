@@ -44,7 +44,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules.Member
         /// <summary>
         /// 忘记密码回调，传入已填写的手机号
         /// </summary>
-        public void BingForgetPassword(Action<string> action)
+        public void BindForgetPassword(Action<string> action)
         {
             forgetPasswordAct = action;
         }
