@@ -53,11 +53,9 @@ namespace Dratelor.AutoSearch.DataEngine
 
         private string DownHtml(string url)
         {
-            string html = string.Empty;
-
             // A cached page is returned without expiry, so a number is fetched from the web only
             // once per cache folder.
-            html = GetCache(url);
+            string html = GetCache(url);
             if (!string.IsNullOrWhiteSpace(html)) return html;
 
             var client = new RestClient(url);

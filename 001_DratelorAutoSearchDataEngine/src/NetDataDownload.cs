@@ -15,12 +15,8 @@ namespace Dratelor.AutoSearch.DataEngine
 
         public List<SearchNumberResult> Search(string number)
         {
-            List<SearchNumberResult> result = null;
-            result = EbayNetDataDownload.instance.Search(number);
-            // Both branches return the same value, so null or empty results pass straight to the
-            // caller.
-            if (result != null && result.Count > 0) return result;
-            return result;
+            // Null or empty results pass straight to the caller.
+            return EbayNetDataDownload.instance.Search(number);
         }
     }
 }

@@ -19,8 +19,7 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
         public static TResult Get<TResult>(string url)
         {
             var response = Get(url);
-            var temp = ParseResult<TResult>(response);
-            return temp;
+            return ParseResult<TResult>(response);
         }
 
         #endregion
@@ -36,8 +35,7 @@ namespace Dratelor.AutoSearch.Winform.Core.Common
         public static TResult Post<TResult>(string url, object data = null, Action<RestClient, RestRequest> action = null)
         {
             var response = Post(url, data, action);
-            var temp = ParseResult<TResult>(response);
-            return temp;
+            return ParseResult<TResult>(response);
         }
 
         /// <summary>

@@ -24,8 +24,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Helper
         {
             get
             {
-                var sheet = wb.Worksheets[wb.Worksheets.ActiveSheetIndex];
-                return sheet;
+                return wb.Worksheets[wb.Worksheets.ActiveSheetIndex];
             }
             set
             {

@@ -72,7 +72,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
             // A picture limit of 0 means unlimited.
             if (level.PicLimit == 0)
             {
-                lbl_pic.Text = string.Format("图片查询次数（无限制/天）");
+                lbl_pic.Text = "图片查询次数（无限制/天）";
             }
             else
             {

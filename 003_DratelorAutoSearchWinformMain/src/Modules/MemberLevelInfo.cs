@@ -88,10 +88,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
         private void tileView1_ContextButtonClick(object sender, DevExpress.Utils.ContextItemClickEventArgs e)
         {
             var dataItem = e.DataItem as DevExpress.XtraGrid.Views.Tile.TileViewItem;
-            var dataRow = tileView1.GetRow(dataItem.RowHandle);
-        
-
-            var level = dataRow as MemberLevel;
+            var level = tileView1.GetRow(dataItem.RowHandle) as MemberLevel;
             if (level == null)
             {
                 return;

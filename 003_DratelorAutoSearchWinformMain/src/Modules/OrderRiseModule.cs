@@ -46,9 +46,8 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
             if (oldLevel != null)
             {
                 lbl_oldLevel.Text = string.Format("{0} （{1} 过期）", oldLevel.NameCN, member.ExpireTime);
-                var day = member.RemainingDay;
                 // The balance stays 0 when the current level isn't found in the list.
-                balance = (decimal)member.RemainingPrice;
+                balance = member.RemainingPrice;
 
                 lbl_balance.Text = string.Format("￥{0}", balance.ToString("N2"));
             }
@@ -204,7 +203,7 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules
             // The balance is subtracted once, whatever term is chosen, for example 398 - 180 =
             // 218.
             var realMoney = money - balance;
-            lbl_money.Text = string.Format("{0} - {1} = ￥{2}", (level.Price * month).ToString("N2"), balance.ToString("N2"), realMoney.ToString("N2"));
+            lbl_money.Text = string.Format("{0} - {1} = ￥{2}", money.ToString("N2"), balance.ToString("N2"), realMoney.ToString("N2"));
             //10个月送2个月
             if (month == 10)
             {
