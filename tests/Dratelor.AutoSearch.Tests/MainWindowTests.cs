@@ -23,7 +23,7 @@ using Xunit;
 namespace Dratelor.AutoSearch.Tests
 {
     /// <summary>
-    /// Jobs 9 to 12: number search, search records and Excel export in the main window, against the server stand-in.
+    /// Number search, search records and Excel export in the main window, against the server stand-in.
     /// </summary>
     [Collection("CurrentDirectory")]
     public class MainWindowTests : IClassFixture<ServerFixture>, IDisposable

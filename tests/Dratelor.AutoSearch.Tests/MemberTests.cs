@@ -20,7 +20,7 @@ using Xunit;
 namespace Dratelor.AutoSearch.Tests
 {
     /// <summary>
-    /// Jobs 6 to 8: change password, the member centre, buying, renewing, upgrading and paying.
+    /// Change password, the member centre, buying, renewing, upgrading and paying.
     /// </summary>
     public class MemberTests : IClassFixture<ServerFixture>
     {

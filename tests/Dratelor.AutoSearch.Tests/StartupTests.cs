@@ -15,7 +15,7 @@ using Xunit;
 namespace Dratelor.AutoSearch.Tests
 {
     /// <summary>
-    /// Jobs 1 to 5: the update check, the guide, sign in, register and forgot password.
+    /// The update check, the guide, sign in, register and forgot password.
     /// </summary>
     public class StartupTests : IClassFixture<ServerFixture>
     {
