@@ -211,7 +211,7 @@ namespace Dratelor.AutoSearch.Tests
 
         private string StartProgram(out string data, out Process program, string listed, string served)
         {
-            var output = Path.GetFullPath(Path.Combine(Global.BaseDirectory, "..", "..", "..", "..", "..", "003_DratelorAutoSearchWinformMain", "bin", new DirectoryInfo(Global.BaseDirectory).Parent.Name, "net48"));
+            var output = Path.GetFullPath(Path.Combine(Global.BaseDirectory, "..", "..", "..", "..", "..", "Dratelor.AutoSearch.Winform.Main", "bin", new DirectoryInfo(Global.BaseDirectory).Parent.Name, "net48"));
             var app = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
             foreach (var file in Directory.GetFiles(output, "*", SearchOption.AllDirectories))
             {
