@@ -54,7 +54,7 @@ namespace Dratelor.AutoSearch.Tests
             return mobile;
         }
 
-        private void SignIn(string mobile, string password)
+        private bool SignIn(string mobile, string password)
         {
             var success = false;
             var module = new LoginModule();
@@ -63,7 +63,25 @@ namespace Dratelor.AutoSearch.Tests
             module.SetMobile(mobile);
             module.SetPassword(password);
             ((Button)module.GetLoginBtn()).PerformClick();
-            Assert.True(success);
+            return success;
+        }
+
+        /// <summary>
+        /// Shows frmLogin past the update check with its sign-in page filled.
+        /// </summary>
+        private static frmLogin ShowLogin(string mobile, out LoginModule loginModule)
+        {
+            Global.ConfigIni.WriteValue("start", "init", "1");
+            var login = new frmLogin();
+            login.Show();
+            Assert.True(WaitFor(() =>
+            {
+                Application.DoEvents();
+                return Ui.Field<LoginModule>(login, "loginModule")?.Visible == true;
+            }));
+            loginModule = Ui.Field<LoginModule>(login, "loginModule");
+            loginModule.SetMobile(mobile);
+            return login;
         }
 
         [Fact]
@@ -71,7 +89,7 @@ namespace Dratelor.AutoSearch.Tests
         {
             var mobile = Register(NewMobile(), "secret1");
 
-            SignIn(mobile, "secret1");
+            Assert.True(SignIn(mobile, "secret1"));
 
             Assert.False(string.IsNullOrEmpty(Global.token));
             Assert.Equal(mobile, Global.CurrentMember.Mobile);
@@ -84,8 +102,9 @@ namespace Dratelor.AutoSearch.Tests
         {
             var mobile = Register(NewMobile(), "secret1");
 
-            var wrong = Assert.Throws<HttpErrorException>(() => SignIn(mobile, "wrong"));
-            Assert.Equal("手机号或密码错误", wrong.Message);
+            var signedIn = true;
+            Assert.Equal(new[] { "手机号或密码错误" }, Ui.Answer(() => signedIn = SignIn(mobile, "wrong")));
+            Assert.False(signedIn);
             // A used mobile is refused when the picture code asks for the SMS code.
             var used = Assert.ThrowsAny<Exception>(() => Register(mobile, "secret1"));
             Assert.Contains("已注册", used.Message);
@@ -114,7 +133,32 @@ namespace Dratelor.AutoSearch.Tests
             Ui.Answer(() => Ui.Click(module, "btn_ok"));
 
             Assert.Equal(mobile + " newpass2", filled);
-            SignIn(mobile, "newpass2");
+            Assert.True(SignIn(mobile, "newpass2"));
+        }
+
+        /// <summary>
+        /// Enter presses the sign-in button outside Program's error handler: a refusal is still shown and logged.
+        /// </summary>
+        [Fact]
+        public void EnterWithAWrongPasswordShowsTheRefusalAndKeepsTheSignInPage()
+        {
+            var mobile = Register(NewMobile(), "secret1");
+            var log = Path.Combine(Global.BaseDirectory, "log", "error.log");
+            File.Delete(log);
+            using (var login = ShowLogin(mobile, out var loginModule))
+            {
+                var enter = typeof(Form).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                loginModule.SetPassword("wrong");
+
+                Assert.Equal(new[] { "手机号或密码错误" }, Ui.Answer(() => enter.Invoke(login, new object[] { Keys.Enter })));
+
+                Assert.Contains("手机号或密码错误", File.ReadAllText(log));
+                Assert.True(loginModule.Visible);
+                Assert.Equal(DialogResult.None, login.DialogResult);
+                loginModule.SetPassword("secret1");
+                enter.Invoke(login, new object[] { Keys.Enter });
+                Assert.Equal(DialogResult.OK, login.DialogResult);
+            }
         }
 
         /// <summary>
@@ -124,17 +168,8 @@ namespace Dratelor.AutoSearch.Tests
         public void RegisterLinkAfterAPasswordResetShowsTheRegisterPage()
         {
             var mobile = Register(NewMobile(), "secret1");
-            Global.ConfigIni.WriteValue("start", "init", "1");
-            using (var login = new frmLogin())
+            using (var login = ShowLogin(mobile, out var loginModule))
             {
-                login.Show();
-                Assert.True(WaitFor(() =>
-                {
-                    Application.DoEvents();
-                    return Ui.Field<LoginModule>(login, "loginModule")?.Visible == true;
-                }));
-                var loginModule = Ui.Field<LoginModule>(login, "loginModule");
-                loginModule.SetMobile(mobile);
                 Ui.Click(loginModule, "lbl_forget");
                 var forget = Ui.Field<ForgetPasswordModule>(login, "forgetPasswordModule");
                 Global.EnableVerifyCode = true;

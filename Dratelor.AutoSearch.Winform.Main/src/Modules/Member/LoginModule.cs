@@ -2,9 +2,12 @@ using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Dratelor.AutoSearch.Winform.Core;
+using Dratelor.AutoSearch.Winform.Core.Common;
 using Dratelor.AutoSearch.Winform.Core.Controls;
 using Dratelor.AutoSearch.Winform.Core.HttpApis;
 using Dratelor.AutoSearch.Winform.Core.HttpApis.Dto;
+using Dratelor.AutoSearch.Winform.Core.HttpApis.Models;
+using Dratelor.AutoSearch.Winform.Core.Log;
 
 namespace Dratelor.AutoSearch.Winform.Main.Modules.Member
 {
@@ -72,7 +75,18 @@ namespace Dratelor.AutoSearch.Winform.Main.Modules.Member
                 XtraMessageBox.Show("请输入手机号和密码！");
                 return;
             }
-            var auth = MemberApis.Login(new LoginInput { Mobile = mobile, Password = txt_password.Text });
+            AuthenticateResult auth;
+            try
+            {
+                auth = MemberApis.Login(new LoginInput { Mobile = mobile, Password = txt_password.Text });
+            }
+            catch (HttpErrorException ex)
+            {
+                // Enter runs this click outside Program's ThreadException handler, so the refusal is shown here.
+                LogHelper.Error(ex);
+                XtraMessageBox.Show(ex.Message);
+                return;
+            }
             Global.token = auth.AccessToken;
             Global.CurrentMember = MemberApis.GetMemberByUserId(auth.UserId);
             Global.ServerDateTime = DateTimeApis.GetDateTime();
